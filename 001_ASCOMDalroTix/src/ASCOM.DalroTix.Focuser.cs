@@ -35,7 +35,7 @@ namespace ASCOM.DalroTix
         /// </summary>
         private readonly ArrayList GeminiSupportedActions;
 
-        private readonly DalroTix.Focuser controller;
+        private readonly global::DalroTix.Focuser controller;
 
         private readonly Guid clientId;
         #endregion
@@ -64,6 +64,7 @@ namespace ASCOM.DalroTix
                 "SetTempCompMode",
                 "GetTempComp",
                 "SetTempComp",
+                "GetTempCoeffName",
                 "SetTempCoeffName",
                 "GetDeviceType",
                 "SetDeviceType",
@@ -269,6 +270,9 @@ namespace ASCOM.DalroTix
                 case "GetCOMPortName":
                     retValue = SharedResources.ComPort;
                     break;
+                case "GetConnectionType":
+                    retValue = SharedResources.Gemini.HubController.Channel is SerialCommunicationsChannel ? "Serial" : "Network";
+                    break;
                 case "ForceHubDisconnect":
                     // Disconnects only this instance's client id, not other clients sharing the
                     // hub.
@@ -280,6 +284,13 @@ namespace ASCOM.DalroTix
                 case "SetTempCompAtStart":
                     bool compAtStart = bool.Parse(actionParameters);
                     controller.SetTemperatureCompensationModeAtStartup(compAtStart);
+                    break;
+                case "GetTempOffset":
+                    retValue = Properties.Settings.Default.TemperatureOffset.ToString(CultureInfo.InvariantCulture);
+                    break;
+                case "SetTempOffset":
+                    Properties.Settings.Default.TemperatureOffset = int.Parse(actionParameters, CultureInfo.InvariantCulture);
+                    Properties.Settings.Default.Save();
                     break;
                 case "ResetToDefaults":
                     controller.ResetFoc();
@@ -307,6 +318,10 @@ namespace ASCOM.DalroTix
 
         private void EnsureConnected()
         {
+            if (!Connected)
+            {
+                throw new NotConnectedException("Operation cannot be completed. Device is not connected.");
+            }
         }
 
         public void CommandBlind(string command, bool raw = false)

@@ -10,6 +10,8 @@ using DalroTix;
 using System.Reflection;
 using System.Text;
 using System.ComponentModel;
+using System.Windows.Forms;
+using Optec;
 
 namespace ASCOM.DalroTix
 {
@@ -21,7 +23,7 @@ namespace ASCOM.DalroTix
     [ServedClassName("Brightfield Gemini Rotator")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComVisible(true)]
-    public class Rotator : ReferenceCountedObjectBase, IRotatorV3
+    public partial class Rotator : ReferenceCountedObjectBase, IRotatorV3
     {
         #region private fields
 
@@ -35,7 +37,7 @@ namespace ASCOM.DalroTix
         
         private readonly Guid clientId;
 
-        private readonly DalroTix.Rotator controller;
+        private readonly global::DalroTix.Rotator controller;
 
         // Version info for driverinfo property
         private string assemblyCopyright;
@@ -103,6 +105,9 @@ namespace ASCOM.DalroTix
             geminiSupportedActions.Add("GetBacklashCompEnabled");
             geminiSupportedActions.Add("SetBacklashCompEnabled");
             geminiSupportedActions.Add("ForceHubDisconnect");
+            geminiSupportedActions.Add("SetSkyPAOffset");
+            geminiSupportedActions.Add("ResetSkyPAOffset");
+            geminiSupportedActions.Add("GetSkyPAOffset");
             geminiSupportedActions.Add("GetIsHomed");
             geminiSupportedActions.Add("GetIsHoming");
         }
@@ -186,6 +191,41 @@ namespace ASCOM.DalroTix
                     
                 case "ForceHubDisconnect":
                     SharedResources.DisconnectClient(clientId);
+                    break;
+
+                // Opens a modal dialog from the action call. Nothing happens when disconnected,
+                // because the offset is computed from the live instrument angle. OK sets the
+                // offset so the current position reads as the entered sky angle; Reset (Ignore)
+                // clears it; Cancel (Abort) leaves it unchanged.
+                case "SetSkyPAOffset":
+                    double myPosition = 0;
+                    if (Connected == true)
+                    {
+                        using (SkyPAOffset FSkyPAOffset = new SkyPAOffset(this.SkyPAOffset))
+                        {
+                            DialogResult res = FSkyPAOffset.ShowDialog();
+                            // Read before checking the result; it is only meaningful when OK was
+                            // pressed.
+                            myPosition = FSkyPAOffset.myPostion;
+                            if (res == DialogResult.OK)
+                            {
+                                RedefineSkyPAOffset(myPosition);
+                                WriteProfile();
+                            }
+                            else if (res == DialogResult.Ignore)
+                            {
+                                this.SkyPAOffset = 0;
+                                WriteProfile();
+                            }
+                        }
+                    }
+                    break;
+                case "ResetSkyPAOffset":
+                    this.SkyPAOffset = 0;
+                    WriteProfile();
+                    break;
+                case "GetSkyPAOffset":
+                    retValue = this.SkyPAOffset.ToString();
                     break;
 
                 case "GetIsHomed":

@@ -1,7 +1,7 @@
 namespace ASCOM.DalroTix
 {
     using Optec;
-    using DalroTix;
+    using global::DalroTix;
     using System;
     using System.Diagnostics;
 
@@ -29,12 +29,12 @@ namespace ASCOM.DalroTix
         public const string FocuserDriverId = "ASCOM.DalroTix.Focuser";
 
         // Private members
-        private static readonly Focuser FocusControllerInstance;
+        private static readonly global::DalroTix.Focuser FocusControllerInstance;
         /// <summary>
         /// The rotator and focuser controllers are built once in the static constructor and share a
         /// single hub, so every client of either device talks over the same channel.
         /// </summary>
-        private static readonly Rotator RotatorControllerInstance;
+        private static readonly global::DalroTix.Rotator RotatorControllerInstance;
         private static readonly IConnectionManager gemini;
 
         /// <summary>
@@ -60,8 +60,8 @@ namespace ASCOM.DalroTix
 
             // Both controllers are given 1 and a one-letter code, "F" for the focuser and "R" for
             // the rotator, on the shared hub.
-            FocusControllerInstance = new Focuser(new_hub, 1, "F");
-            RotatorControllerInstance = new Rotator(new_hub, 1, "R");
+            FocusControllerInstance = new global::DalroTix.Focuser(new_hub, 1, "F");
+            RotatorControllerInstance = new global::DalroTix.Rotator(new_hub, 1, "R");
 
             EventLogger.LogMessage("Controllers created successfully!", TraceLevel.Info);
 
@@ -88,10 +88,10 @@ namespace ASCOM.DalroTix
         public static int ConnectedClientCount { get { return SharedResources.gemini.ConnectedClientCount; } }
 
         /// <summary> Gets the rotator controller. </summary> <value> The rotator controller. </value>
-        public static Rotator RotatorController { get { return SharedResources.RotatorControllerInstance; } }
+        public static global::DalroTix.Rotator RotatorController { get { return SharedResources.RotatorControllerInstance; } }
 
         /// <summary> Gets the focuser controller. </summary> <value> The focuser controller. </value>
-        public static Focuser FocuserController { get { return SharedResources.FocusControllerInstance; } }
+        public static global::DalroTix.Focuser FocuserController { get { return SharedResources.FocusControllerInstance; } }
 
         /// <summary> Query if clientId is an (unique) client of this connection manager. </summary> <param
         ///     name="clientId"> Identifier for the client. </param> <returns> true if client connected,

@@ -1,6 +1,7 @@
 namespace ASCOM.DalroTix.UI
 {
-    using DalroTix;
+    using global::DalroTix;
+    using Optec;
     using System;
 
     /// <summary>
