@@ -20,6 +20,12 @@ namespace DalroTix.Tests
     {
         protected static readonly HubSimulator Hub = StartHub();
 
+        /// <summary>Runs before a derived test class's constructor body creates any driver.</summary>
+        protected HubTests()
+        {
+            GC.KeepAlive(Hub);
+        }
+
         private static HubSimulator StartHub()
         {
             var hub = new HubSimulator(0);
@@ -124,7 +130,7 @@ namespace DalroTix.Tests
             Assert.Empty(pending);
         }
 
-        public static void Click(this Form form, string buttonName)
+        public static void ClickButton(this Form form, string buttonName)
         {
             ((Button)form.Controls.Find(buttonName, true).Single()).PerformClick();
         }
