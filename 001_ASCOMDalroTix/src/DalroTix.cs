@@ -16,6 +16,7 @@ namespace ASCOM.DalroTix
     {
         private static int objectsInUse;
         private static ApplicationContext messageLoop;
+        private static SynchronizationContext loopThread;
 
         [STAThread]
         public static void Main(string[] args)
@@ -31,6 +32,7 @@ namespace ASCOM.DalroTix
             }
 
             messageLoop = new ApplicationContext();
+            loopThread = new WindowsFormsSynchronizationContext();
             Application.Run(messageLoop);
         }
 
@@ -44,12 +46,15 @@ namespace ASCOM.DalroTix
             Interlocked.Decrement(ref objectsInUse);
         }
 
-        /// <summary>Ends the message loop once no served object is left.</summary>
+        /// <summary>
+        /// Ends the message loop once no served object is left. The finalizer thread calls this, so
+        /// the loop is ended on its own thread.
+        /// </summary>
         public static void ExitIf()
         {
             if (objectsInUse <= 0)
             {
-                messageLoop?.ExitThread();
+                loopThread?.Post(state => messageLoop.ExitThread(), null);
             }
         }
 

@@ -107,7 +107,7 @@ namespace ASCOM.DalroTix.UI
             // 
             this.SerialEndpoint.Location = new System.Drawing.Point(10, 60);
             this.SerialEndpoint.Name = "SerialEndpoint";
-            this.SerialEndpoint.Size = new System.Drawing.Size(80, 20);
+            this.SerialEndpoint.Size = new System.Drawing.Size(95, 20);
             this.SerialEndpoint.Text = "Serial port";
             // 
             // SerialPortName
