@@ -31,7 +31,7 @@ namespace ASCOM.DalroTix
         #region private fields
         /// <summary>
         /// Acts both as the whitelist Action checks first and as the list SupportedActions returns,
-        /// so a name handled in the switch but absent here is rejected before it is reached.
+        /// so every name handled in the switch must be listed here.
         /// </summary>
         private readonly ArrayList GeminiSupportedActions;
 
