@@ -28,16 +28,6 @@ namespace DalroTix.Tests
             device.Dispose();
         }
 
-        private static void Until(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(15);
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "The condition did not come true in time.");
-                Thread.Sleep(50);
-            }
-        }
-
         [Fact]
         public void OpenReadsConfigurationAndSetsLedBrightness()
         {
@@ -55,7 +45,7 @@ namespace DalroTix.Tests
         {
             var focuser = new Focuser(hub, 1, "F");
             focuser.MoveTo(1200);
-            Until(() => !focuser.Moving);
+            HubTests.Until(() => !focuser.Moving);
             Assert.Equal(1200, focuser.PositionInSteps);
 
             focuser.MoveTo(100000);
@@ -66,7 +56,7 @@ namespace DalroTix.Tests
 
             focuser.Home();
             Assert.True(focuser.Homing);
-            Until(() => focuser.Homed);
+            HubTests.Until(() => focuser.Homed);
             Assert.False(focuser.Homing);
             Assert.Equal(0, focuser.PositionInSteps);
         }
@@ -77,7 +67,7 @@ namespace DalroTix.Tests
             var rotator = new Rotator(hub, 1, "R");
             rotator.MoveToRotator(90000);
             Assert.Equal(90000, rotator.CurrentStatus.TargetPositionInInstPA);
-            Until(() => !rotator.Moving);
+            HubTests.Until(() => !rotator.Moving);
             Assert.Equal(90000, rotator.CurrentStatus.PositionInInstPA);
             Assert.Equal(36000, rotator.MaxPositionInSteps);
         }

@@ -36,7 +36,7 @@ namespace DalroTix.Tests
             return hub;
         }
 
-        protected static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             var deadline = DateTime.UtcNow.AddSeconds(15);
             while (!condition())
