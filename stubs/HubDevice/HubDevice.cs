@@ -186,8 +186,8 @@ namespace HubDevice
                     ResetWiFi();
                     break;
                 case "IPSET":
-                    Dhcp = bool.Parse(arguments[0]);
-                    if (!Dhcp)
+                    var dhcp = bool.Parse(arguments[0]);
+                    if (!dhcp)
                     {
                         foreach (var address in arguments.Skip(1).Take(3))
                         {
@@ -197,6 +197,7 @@ namespace HubDevice
                         SubnetMask = arguments[2];
                         Gateway = arguments[3];
                     }
+                    Dhcp = dhcp;
                     break;
                 case "SCAN":
                     if (InConfigurationMode && joinedAt != null)

@@ -29,17 +29,30 @@ namespace DalroTix.Tests
         {
             return Step.On<SetupDialogForm>(form => form.Close(), form => form.ConfigureButtonsGroup.Enabled);
         }
+        /// <summary>Types into a box one key at a time, as the user does.</summary>
+        private static void Type(Control box, string text)
+        {
+            box.Focus();
+            box.Text = string.Empty;
+            foreach (var key in text)
+            {
+                box.Text += key;
+            }
+        }
+
         [Fact]
-        public void EndpointDecidesConnectAndConnectingEnablesConfiguration()
+        public void EndpointDecidesConnectAndAReopenedDialogDisconnects()
         {
             Ui.Run(() => new SetupDialogController().ShowDialog(),
                 Step.On<SetupDialogForm>(form =>
                 {
-                    form.Address.Text = "no such host!";
-                    form.Port.Text = "x";
+                    Type(form.Address, "no such host!");
+                    Type(form.Port, "x");
+                    form.CloseButton.Focus();
                     Assert.False(form.Connect.Enabled);
-                    form.Address.Text = "127.0.0.1";
-                    form.Port.Text = Hub.Port.ToString();
+                    Type(form.Address, "127.0.0.1");
+                    Type(form.Port, Hub.Port.ToString());
+                    form.CloseButton.Focus();
                     Assert.True(form.Connect.Enabled);
                     Assert.Equal("127.0.0.1:" + Hub.Port, Settings.Default.HubConnectionString);
                     form.Connect.PerformClick();
@@ -51,6 +64,13 @@ namespace DalroTix.Tests
                     Assert.False(form.Connect.Enabled);
                     form.LedBrightness.Value = 80;
                     Assert.Equal(80, Hub.LedBrightness);
+                    form.Close();
+                }, form => form.Disconnect.Enabled));
+
+            // Closed while connected: the next dialog leaves the hub.
+            Ui.Run(() => new SetupDialogController().ShowDialog(),
+                Step.On<SetupDialogForm>(form =>
+                {
                     form.Disconnect.PerformClick();
                     Assert.False(SharedResources.IsConnected());
                     Assert.True(form.Connect.Enabled);
@@ -58,11 +78,27 @@ namespace DalroTix.Tests
                     form.Close();
                 }, form => form.Disconnect.Enabled));
         }
-    
+
+        [Fact]
+        public void EndpointTypedThenClosedIsSavedWhole()
+        {
+            Settings.Default.HubConnectionString = string.Empty;
+            Ui.Run(() => new SetupDialogController().ShowDialog(),
+                Step.On<SetupDialogForm>(form =>
+                {
+                    Type(form.Address, "127.0.0.1");
+                    Type(form.Port, Hub.Port.ToString());
+                    form.CloseButton.PerformClick();
+                }));
+
+            Assert.Equal("127.0.0.1:" + Hub.Port, Settings.Default.HubConnectionString);
+        }
+
         [Fact]
         public void FocuserConfigurationRefusesBadNicknamesAndSendsOnlyChanges()
         {
             var homeAtStart = !Hub.Focuser.HomeAtStart;
+            Settings.Default.TemperatureOffset = 0;
             WithHubOpen(
                 Step.On<SetupDialogForm>(form => form.ConfigureFocuser.PerformClick()),
                 Step.On<FocuserConfigurationForm>(form =>
@@ -77,8 +113,9 @@ namespace DalroTix.Tests
                     Assert.True(form.ValidateChildren());
 
                     form.BaclashCompensationEnabled.Checked = true;
-                    form.BaclashCompensationSteps.Value = 100;
-                    form.TemperatureOffset.Value = 3;
+                    form.BaclashCompensationSteps.Text = "100";
+                    // Typed over the 0 the box opened with.
+                    form.TemperatureOffset.Text = "3";
                     // Changed on the device while the window is open: the unchanged box must not undo it.
                     SharedResources.FocuserController.SetHomeAtStart(homeAtStart);
                     form.OK.PerformClick();
@@ -90,7 +127,6 @@ namespace DalroTix.Tests
             Assert.True(Hub.Focuser.BacklashOn);
             Assert.Equal(homeAtStart, Hub.Focuser.HomeAtStart);
             Assert.Equal(3, Settings.Default.TemperatureOffset);
-            Settings.Default.TemperatureOffset = 0;
         }
 
         [Fact]

@@ -80,6 +80,7 @@ namespace ASCOM.DalroTix.UI
             this.OK.Name = "OK";
             this.OK.Size = new System.Drawing.Size(75, 23);
             this.OK.Text = "OK";
+            this.OK.Click += (sender, e) => NumberBoxes.TakeTypedValues(this.BacklashCompensationSteps);
             // 
             // Cancel
             // 

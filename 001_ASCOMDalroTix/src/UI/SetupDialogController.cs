@@ -5,12 +5,13 @@ namespace ASCOM.DalroTix.UI
 
     /// <summary>
     /// Drives the setup dialog: it passes each view event to the current state, and connects to the
-    /// hub as one client with its own id.
+    /// hub as one client, the same for every setup dialog of the process, so that a later dialog
+    /// leaves what an earlier one joined.
     /// </summary>
     internal class SetupDialogController : UiControllerStateMachine
     {
         private readonly SetupDialogForm view = new SetupDialogForm();
-        private readonly Guid clientId = SharedResources.GetNewClientId();
+        private static readonly Guid clientId = SharedResources.GetNewClientId();
 
         public bool HubIsConnected => SharedResources.IsConnected();
 
@@ -60,11 +61,14 @@ namespace ASCOM.DalroTix.UI
 
         private void SubscribeToViewEvents()
         {
+            // An edit counts once it is finished: the box left, a choice made or the dialog closed.
             EventHandler connectionStringChanged = (sender, e) => CurrentState.HandleConnectionStringChanged();
-            view.Address.TextChanged += connectionStringChanged;
-            view.Port.TextChanged += connectionStringChanged;
-            view.SerialPortName.TextChanged += connectionStringChanged;
+            view.Address.Leave += connectionStringChanged;
+            view.Port.Leave += connectionStringChanged;
+            view.SerialPortName.Leave += connectionStringChanged;
+            view.SerialPortName.SelectedIndexChanged += connectionStringChanged;
             view.NetworkEndpoint.CheckedChanged += connectionStringChanged;
+            view.FormClosing += (sender, e) => CurrentState.HandleConnectionStringChanged();
             view.Connect.Click += (sender, e) => CurrentState.HandleConnectRequested();
             view.Disconnect.Click += (sender, e) => CurrentState.HandleDisconnectRequested();
             view.LedBrightness.ValueChanged += (sender, e) => CurrentState.HandleLedBrightnessChange();

@@ -88,6 +88,7 @@ namespace ASCOM.DalroTix.UI.TemperatureCompensation
             this.OK.Name = "OK";
             this.OK.Size = new System.Drawing.Size(75, 23);
             this.OK.Text = "OK";
+            this.OK.Click += (sender, e) => NumberBoxes.TakeTypedValues(this.Coefficients);
             // 
             // Cancel
             // 
