@@ -397,6 +397,9 @@ namespace ASCOM.DalroTix
         {
             get
             {
+                // The offset is reread from the profile on each read, so a change saved by another
+                // instance of this driver shows up here.
+                ReadProfile();
                 // Sky PA is mechanical PA plus the offset; the added 360 keeps the sum positive
                 // for offsets above -360. Mechanical 350 with offset 30 gives 740 % 360 = 20.
                 return (MechanicalPosition + SkyPAOffset + 360) % 360;

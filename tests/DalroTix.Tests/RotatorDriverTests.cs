@@ -81,16 +81,18 @@ namespace DalroTix.Tests
         }
 
         [Fact]
-        public void SyncOffsetIsKeptForTheNextInstance()
+        public void SyncOffsetShowsInTheOtherAndTheNextInstance()
         {
+            var other = new RotatorDriver { Connected = true };
             MoveAndWait(() => rotator.MoveMechanical(40));
             rotator.Sync(65);
             Assert.Equal(65f, rotator.Position);
-            Assert.Equal("25", rotator.Action("GetSkyPAOffset", string.Empty));
+            Assert.Equal(65f, other.Position);
             Assert.Equal("25", new RotatorDriver().Action("GetSkyPAOffset", string.Empty));
 
-            rotator.Action("ResetSkyPAOffset", string.Empty);
-            Assert.Equal("0", new RotatorDriver().Action("GetSkyPAOffset", string.Empty));
+            other.Action("ResetSkyPAOffset", string.Empty);
+            Assert.Equal(40f, rotator.Position);
+            other.Connected = false;
         }
 
         [Fact]
