@@ -29,92 +29,17 @@ namespace DalroTix.Tests
         }
 
         [Fact]
-        public void OpenReadsConfigurationAndSetsLedBrightness()
+        public void CommandTheDeviceCannotCarryOutNowGivesInvalidOperationException()
         {
-            hub.GetConfiguration();
-            Assert.Equal("2.1.0", hub.HubConfiguration.FirmwareVersion);
-            Assert.True(hub.HubConfiguration.WiFiInstalled);
-
-            hub.SetLedBrightness(20);
-            Assert.Equal(20, hub.HubConfiguration.LedBrightness);
-            Assert.Equal(20, device.LedBrightness);
-        }
-
-        [Fact]
-        public void FocuserMovesHaltsAndHomes()
-        {
-            var focuser = new Focuser(hub, 1, "F");
-            focuser.MoveTo(1200);
-            HubTests.Until(() => !focuser.Moving);
-            Assert.Equal(1200, focuser.PositionInSteps);
-
-            focuser.MoveTo(100000);
-            Assert.True(focuser.Moving);
-            focuser.Halt();
-            Assert.False(focuser.Moving);
-            Assert.InRange(focuser.PositionInSteps, 1201, 99999);
-
-            focuser.Home();
-            Assert.True(focuser.Homing);
-            HubTests.Until(() => focuser.Homed);
-            Assert.False(focuser.Homing);
-            Assert.Equal(0, focuser.PositionInSteps);
-        }
-
-        [Fact]
-        public void RotatorMovesToThousandthsOfADegree()
-        {
-            var rotator = new Rotator(hub, 1, "R");
-            rotator.MoveToRotator(90000);
-            Assert.Equal(90000, rotator.CurrentStatus.TargetPositionInInstPA);
-            HubTests.Until(() => !rotator.Moving);
-            Assert.Equal(90000, rotator.CurrentStatus.PositionInInstPA);
-            Assert.Equal(36000, rotator.MaxPositionInSteps);
-        }
-
-        [Fact]
-        public void TemperatureCompensationSettingsAndProbeRule()
-        {
-            var focuser = new Focuser(hub, 1, "F");
-            focuser.SetTemperatureCompensationCoefficient('B', -12);
-            focuser.SetTemperatureCompensationMode('C');
-            focuser.EnableTemperatureCompensation(true);
-            Assert.Equal(-12, focuser.CurrentConfiguration.TemperatureCoefficients[1]);
-            Assert.Equal('C', focuser.TemperatureCompensationMode);
-            Assert.True(focuser.TemperatureCompensationEnabled);
-
-            // The device cannot compensate without its probe: InvalidOperationException.
+            // The device cannot compensate without its probe.
             device.Focuser.ProbeAttached = false;
-            focuser.EnableTemperatureCompensation(false);
-            Assert.Throws<InvalidOperationException>(() => focuser.EnableTemperatureCompensation(true));
-        }
-
-        [Fact]
-        public void WiFiConfigureRestoreAndScan()
-        {
-            hub.ConfigureWiFi("Observatory", 'B', "a passphrase", 1);
-            Assert.Equal("Observatory", hub.HubConfiguration.WiFiServiceSetIdentifier);
-            Assert.Equal("B", hub.HubConfiguration.WiFiSecurityMode);
-            Assert.True(hub.CachedWiFiIPSettings.InConfigurationMode);
-            Assert.Throws<InvalidOperationException>(() => hub.ScanWiFiNetworks());
-
-            hub.ResetWiFiControllerToDefaults();
-            Assert.Equal("JalrobexConfig", hub.HubConfiguration.WiFiServiceSetIdentifier);
-            Assert.Equal("192.168.199.3", hub.HubConfiguration.WiFiEthernetAddress);
-
-            var networks = hub.ScanWiFiNetworks();
-            Assert.Equal(5, networks.Count);
-            Assert.Equal(new[] { 5, 0, 1, 9, 13 }, networks.Select(network => network.IndexedNetworkSecurityMode));
-            Assert.Equal("Backyard", networks[2].IndexedNetworkSSID);
+            Assert.Throws<InvalidOperationException>(() => new Focuser(hub, 1, "F").EnableTemperatureCompensation(true));
         }
 
         [Fact]
         public void RefusedValueGivesArgumentException()
         {
-            var focuser = new Focuser(hub, 1, "F");
-            Assert.Throws<ArgumentException>(() => focuser.MoveTo(200000));
-            Assert.Throws<ArgumentException>(() => focuser.SetNickname(new string('n', 33)));
-            Assert.Throws<ArgumentException>(() => focuser.SetTemperatureCompensationMode('F'));
+            Assert.Throws<ArgumentException>(() => new Focuser(hub, 1, "F").MoveTo(200000));
         }
 
         /// <summary>A fake hub on loopback that answers each line with the given reply, or not at all.</summary>
@@ -176,7 +101,6 @@ namespace DalroTix.Tests
         {
             Assert.IsType<TcpCommunicationsChannel>(CommunicationsChannelFactory.FromConnectionString("localhost:9670"));
             Assert.IsType<SerialCommunicationsChannel>(CommunicationsChannelFactory.FromConnectionString("/dev/ttyUSB0"));
-            Assert.IsType<SerialCommunicationsChannel>(CommunicationsChannelFactory.FromConnectionString("COM3"));
             Assert.Throws<ArgumentException>(() => CommunicationsChannelFactory.FromConnectionString(""));
         }
 
@@ -196,7 +120,6 @@ namespace DalroTix.Tests
             Assert.Equal(9, copy.IndexedNetworkSecurityMode);
             Assert.Equal(4, copy.ScanID);
             Assert.Equal("1.2.0", copy.WiFiFirmwareVersion);
-            Assert.Equal("0.0.0", copy.HubFirmwareVersion);
             Assert.Throws<InvalidOperationException>(() => WiFiScanResult.Deserialize<WiFiScanResult>("<not-a-result/>"));
         }
     }

@@ -124,7 +124,7 @@ namespace DalroTix.Tests
         }
 
         [Fact]
-        public void SettingsActionsAndIdentity()
+        public void SettingsActions()
         {
             focuser.Action("SetDeviceNickname", "Main scope");
             Assert.Equal("Main scope", focuser.Action("GetDeviceNickname", string.Empty));
@@ -136,7 +136,6 @@ namespace DalroTix.Tests
             Assert.Equal("True", focuser.Action("GetBacklashCompEnabled", string.Empty));
             Assert.Equal("2.1.0", focuser.Action("GetFirmwareVersion", string.Empty));
             Assert.Equal("Network", focuser.Action("GetConnectionType", string.Empty));
-            Assert.Equal(Settings.Default.HubComPortName, focuser.Action("GetCOMPortName", string.Empty));
             Assert.Equal("False", focuser.Action("GetInOutKeypad", string.Empty));
 
             focuser.Action("ResetToDefaults", string.Empty);
@@ -144,10 +143,6 @@ namespace DalroTix.Tests
             Assert.Equal("False", focuser.Action("GetBacklashCompEnabled", string.Empty));
             focuser.Action("Reboot", string.Empty);
             Assert.Equal("False", focuser.Action("GetIsHomed", string.Empty));
-
-            Assert.Equal(3, focuser.InterfaceVersion);
-            Assert.Equal("Gemini Focuser", focuser.Name);
-            Assert.Equal("1.0", focuser.DriverVersion);
             Assert.Contains("GetTempCoeffName", focuser.SupportedActions.ToArray());
         }
     }

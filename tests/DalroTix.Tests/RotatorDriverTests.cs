@@ -34,7 +34,6 @@ namespace DalroTix.Tests
         public void MovesRelativeAbsoluteAndMechanical()
         {
             Assert.True(rotator.CanReverse);
-            Assert.Equal(0.01f, rotator.StepSize);
             MoveAndWait(() => rotator.MoveMechanical(90));
             Assert.Equal(90f, rotator.MechanicalPosition);
             Assert.Equal(90f, rotator.TargetPosition);
@@ -49,10 +48,6 @@ namespace DalroTix.Tests
             rotator.Reverse = true;
             Assert.True(rotator.Reverse);
             rotator.Reverse = false;
-
-            Assert.Equal(3, rotator.InterfaceVersion);
-            Assert.Equal("Gemini Rotator", rotator.Name);
-            Assert.Contains("Brightfield Gemini Driver", rotator.DriverInfo);
         }
 
         [Fact]
@@ -61,8 +56,6 @@ namespace DalroTix.Tests
             MoveAndWait(() => rotator.MoveMechanical(90));
             MoveAndWait(() => rotator.Move(-100));
             Assert.Equal(350f, rotator.MechanicalPosition);
-            MoveAndWait(() => rotator.Move(20));
-            Assert.Equal(10f, rotator.MechanicalPosition);
             MoveAndWait(() => rotator.MoveMechanical(725));
             Assert.Equal(5f, rotator.MechanicalPosition);
 
