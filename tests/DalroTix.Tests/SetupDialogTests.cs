@@ -43,23 +43,23 @@ namespace DalroTix.Tests
         [Fact]
         public void EndpointDecidesConnectAndAReopenedDialogDisconnects()
         {
+            Settings.Default.HubConnectionString = "localhost:1";
             Ui.Run(() => new SetupDialogController().ShowDialog(),
                 Step.On<SetupDialogForm>(form =>
                 {
                     Type(form.Address, "no such host!");
                     Type(form.Port, "x");
-                    form.CloseButton.Focus();
                     Assert.False(form.Connect.Enabled);
+                    Assert.Equal("localhost:1", Settings.Default.HubConnectionString);
                     Type(form.Address, "127.0.0.1");
                     Type(form.Port, Hub.Port.ToString());
-                    form.CloseButton.Focus();
                     Assert.True(form.Connect.Enabled);
-                    Assert.Equal("127.0.0.1:" + Hub.Port, Settings.Default.HubConnectionString);
                     form.Connect.PerformClick();
                 }),
                 Step.On<SetupDialogForm>(form =>
                 {
                     Assert.True(SharedResources.IsConnected());
+                    Assert.Equal("127.0.0.1:" + Hub.Port, Settings.Default.HubConnectionString);
                     Assert.True(form.ConfigureButtonsGroup.Enabled);
                     Assert.False(form.Connect.Enabled);
                     form.LedBrightness.Value = 80;

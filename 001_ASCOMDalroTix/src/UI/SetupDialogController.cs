@@ -61,14 +61,12 @@ namespace ASCOM.DalroTix.UI
 
         private void SubscribeToViewEvents()
         {
-            // An edit counts once it is finished: the box left, a choice made or the dialog closed.
             EventHandler connectionStringChanged = (sender, e) => CurrentState.HandleConnectionStringChanged();
-            view.Address.Leave += connectionStringChanged;
-            view.Port.Leave += connectionStringChanged;
-            view.SerialPortName.Leave += connectionStringChanged;
-            view.SerialPortName.SelectedIndexChanged += connectionStringChanged;
+            view.Address.TextChanged += connectionStringChanged;
+            view.Port.TextChanged += connectionStringChanged;
+            view.SerialPortName.TextChanged += connectionStringChanged;
             view.NetworkEndpoint.CheckedChanged += connectionStringChanged;
-            view.FormClosing += (sender, e) => CurrentState.HandleConnectionStringChanged();
+            view.FormClosing += (sender, e) => SaveEditedConnectionString();
             view.Connect.Click += (sender, e) => CurrentState.HandleConnectRequested();
             view.Disconnect.Click += (sender, e) => CurrentState.HandleDisconnectRequested();
             view.LedBrightness.ValueChanged += (sender, e) => CurrentState.HandleLedBrightnessChange();
@@ -128,16 +126,21 @@ namespace ASCOM.DalroTix.UI
             SharedResources.SetHubConnection(connectionString);
         }
 
+        /// <summary>Saves the endpoint typed, on Connect or close, when it is valid and new.</summary>
+        public void SaveEditedConnectionString()
+        {
+            var candidate = CreateCandidateConnectionString();
+            if (IsConnectionStringValid(candidate) && candidate != Properties.Settings.Default.HubConnectionString)
+            {
+                SaveConnectionString(candidate);
+            }
+        }
+
         public void ConnectToHub()
         {
             try
             {
-                // The endpoint may have been edited since it first became valid and was saved.
-                var candidate = CreateCandidateConnectionString();
-                if (candidate != Properties.Settings.Default.HubConnectionString)
-                {
-                    SaveConnectionString(candidate);
-                }
+                SaveEditedConnectionString();
                 SharedResources.ConnectClient(clientId);
             }
             catch (Exception ex)

@@ -15,8 +15,8 @@ namespace ASCOM.DalroTix.UI
             if (Controller.IsConnectionStringValid(connectionString))
             {
                 // Only a valid connection string is saved, so an invalid candidate never
-                // overwrites the stored one.
-                Controller.SaveConnectionString(connectionString);
+                // overwrites the stored one; the controller saves it on Connect or close, once
+                // it is typed whole.
                 Controller.TransitionToState(new SetupDialogDisconnectedValidState(Controller, View));
             }
         }

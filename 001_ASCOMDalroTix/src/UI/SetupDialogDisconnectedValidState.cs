@@ -12,8 +12,8 @@ namespace ASCOM.DalroTix.UI
 
         public override void HandleConnectionStringChanged() {
             var connectionString = Controller.CreateCandidateConnectionString();
-            // No save happens in this state's change handler; the string was saved when the
-            // invalid state moved here.
+            // No save happens in this state's change handler; the controller saves the string
+            // on Connect or close.
             if (!Controller.IsConnectionStringValid(connectionString))
             {
                 Controller.TransitionToState(new SetupDialogDisconnectedInvalidState(Controller, View));
