@@ -292,8 +292,9 @@ namespace ASCOM.DalroTix
             AssertConnected();
             // Converts sky PA to mechanical PA by removing the sync offset. The added 36000 is a
             // multiple of 360 that keeps the dividend positive for results down to -36000: sky 10
-            // with offset 30 gives 35980 % 360 = 340.
-            float moveToMechanical = (position - SkyPAOffset + 36000) % 360;
+            // with offset 30 gives 35980 % 360 = 340. The sum is taken in double, as in
+            // NormalizeAngle, because a float near 36000 keeps only 1/256 degree.
+            float moveToMechanical = (float)((position - SkyPAOffset + 36000.0) % 360);
             MoveMechanical(moveToMechanical);
         }
 
@@ -434,9 +435,9 @@ namespace ASCOM.DalroTix
         {
             get
             {
-                // The device reports the target in thousandths of a degree; 123456 becomes
-                // 123.456.
-                return (float)((double)controller.CurrentStatus.TargetPositionInInstPA / 1000);
+                // The device reports the mechanical target in thousandths of a degree; 123456
+                // becomes 123.456. The sky offset is added as in Position.
+                return ((float)((double)controller.CurrentStatus.TargetPositionInInstPA / 1000) + SkyPAOffset + 360) % 360;
             }
         }
 
@@ -457,8 +458,9 @@ namespace ASCOM.DalroTix
             else if (pos < 0)
             {
                 // 3600000 is a multiple of 360, so adding it shifts negative angles positive
-                // without changing their direction: -30 becomes 330.
-                return (3600000.0f + pos) % 360;
+                // without changing their direction: -30 becomes 330. The sum is taken in double,
+                // because a float near 3600000 keeps only quarter degrees.
+                return (float)((3600000.0 + pos) % 360);
             }
 
             return pos;

@@ -68,7 +68,7 @@ namespace ASCOM.DalroTix
         public void ConnectClient(Guid clientId)
         {
             // The first client opens the hub and reads its configuration; later clients reuse the
-            // open connection.
+            // open connection. A failed read closes the hub again, so the next client retries both.
             if (!hub.IsOpen)
             {
                 try
@@ -78,6 +78,7 @@ namespace ASCOM.DalroTix
                 }
                 catch
                 {
+                    hub.Close();
                     throw;
                 }
             }

@@ -26,9 +26,9 @@ namespace ASCOM.DalroTix
 			var tb = sender as System.Windows.Forms.TextBox;
 			var result = 0;
 
-			// Accepts whole degrees 0 to 359 only; on failure focus returns to the box so the user
-			// must correct it.
-			if (Int32.TryParse(Degrees.Text, System.Globalization.NumberStyles.Number, CultureInfo.InvariantCulture, out result))
+			// Accepts whole degrees 0 to 359 only, written as an integer as the OK handler reads
+			// them; on failure focus returns to the box so the user must correct it.
+			if (Int32.TryParse(Degrees.Text, System.Globalization.NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
 			{
 				if ((result >= 0) && (result <= 359))
 				{

@@ -255,7 +255,12 @@ namespace HubDevice
         private IEnumerable<string> Configuration()
         {
             string address;
-            if (joinedAt == null)
+            if (!WiFiInstalled)
+            {
+                // No module, no WiFi address.
+                address = string.Empty;
+            }
+            else if (joinedAt == null)
             {
                 address = FactoryAddress;
             }

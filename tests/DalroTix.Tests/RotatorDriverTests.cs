@@ -54,15 +54,16 @@ namespace DalroTix.Tests
         public void AnglesWrapAroundAFullTurn()
         {
             MoveAndWait(() => rotator.MoveMechanical(90));
-            MoveAndWait(() => rotator.Move(-100));
-            Assert.Equal(350f, rotator.MechanicalPosition);
+            MoveAndWait(() => rotator.Move(-100.3f));
+            Assert.Equal(349.7f, rotator.MechanicalPosition);
             MoveAndWait(() => rotator.MoveMechanical(725));
             Assert.Equal(5f, rotator.MechanicalPosition);
 
-            // A sky angle below the offset wraps to a mechanical angle near 360.
-            rotator.Sync(35);
+            // A sky angle below the offset wraps to a mechanical angle near 360, and the target
+            // reads as the sky angle.
+            rotator.Sync(35.3f);
             rotator.MoveAbsolute(10);
-            Assert.Equal(340f, rotator.TargetPosition);
+            Assert.Equal(10, rotator.TargetPosition, 3);
         }
 
         [Fact]
@@ -93,6 +94,14 @@ namespace DalroTix.Tests
         {
             MoveAndWait(() => rotator.MoveMechanical(40));
             Ui.Run(() => rotator.Action("SetSkyPAOffset", string.Empty),
+                Step.On<SkyPAOffset>(form =>
+                {
+                    // Refused on leaving the box, as OK could not read it.
+                    form.Find<TextBox>("Degrees").Focus();
+                    form.Find<TextBox>("Degrees").Text = "10.0";
+                    form.Find<TextBox>("Minutes").Focus();
+                }),
+                Step.CloseMessageBox(),
                 Step.On<SkyPAOffset>(form =>
                 {
                     form.Find<TextBox>("Degrees").Text = "10";

@@ -183,6 +183,19 @@ namespace DalroTix.Tests
             WithHubOpen(
                 Step.On<SetupDialogForm>(form =>
                 {
+                    // A hub without a WiFi module reports no WiFi address.
+                    Hub.WiFiInstalled = false;
+                    SharedResources.Gemini.HubController.ResetWiFiControllerToDefaults();
+                    form.Network.PerformClick();
+                }),
+                Step.On<NetworkConfigForm>(form =>
+                {
+                    Assert.Equal("WiFi Module Not Attached", form.Find<Label>("WiFiModStatus").Text);
+                    Hub.WiFiInstalled = true;
+                    form.ClickButton("CloseBTN");
+                }),
+                Step.On<SetupDialogForm>(form =>
+                {
                     SharedResources.Gemini.HubController.ResetWiFiControllerToDefaults();
                     form.Network.PerformClick();
                 }),
@@ -201,6 +214,7 @@ namespace DalroTix.Tests
                 {
                     Assert.Equal("WEP-40", form.Find<ComboBox>("TypeBox").SelectedItem);
                     form.Find<TextBox>("KeyBox").Text = "abcde";
+                    form.Find<DomainUpDown>("IndexBox").SelectedIndex = 1;
                     form.ClickButton("ApplyButton");
                 }, form => form.Find<TextBox>("NameBox").Text == "Backyard"),
                 Step.CloseMessageBox(),

@@ -100,6 +100,7 @@ namespace ASCOM.DalroTix.UI
 
         private void UpdateWiFiInfo()
         {
+            // Each status sets a new Font only when the style changes, not on every 500 ms tick.
             if (SharedResources.Gemini.HubController.IsOpen)
             {
                 this.FirmwareVersion.Text = SharedResources.Gemini.HubController.HubConfiguration.WiFiFirmwareVersion;
@@ -111,25 +112,25 @@ namespace ASCOM.DalroTix.UI
                 {
                     this.WiFiModStatus.Text = "WiFi Module Not Attached";
                     this.WiFiModStatus.ForeColor = Color.Red;
-                    this.WiFiModStatus.Font = new Font(this.WiFiModStatus.Font, FontStyle.Bold);
+                    this.WiFiModStatus.Font = this.WiFiModStatus.Font.Style == FontStyle.Bold ? this.WiFiModStatus.Font : new Font(this.WiFiModStatus.Font, FontStyle.Bold);
                 }
                 else if (!SharedResources.Gemini.HubController.HubConfiguration.WiFiFirmwareCompatible)
                 {
                     this.WiFiModStatus.Text = "Incompatible Firmware Version";
                     this.WiFiModStatus.ForeColor = Color.Red;
-                    this.WiFiModStatus.Font = new Font(this.WiFiModStatus.Font, FontStyle.Bold);
+                    this.WiFiModStatus.Font = this.WiFiModStatus.Font.Style == FontStyle.Bold ? this.WiFiModStatus.Font : new Font(this.WiFiModStatus.Font, FontStyle.Bold);
                 }
                 else if (!SharedResources.Gemini.HubController.HubConfiguration.WiFiConnected)
                 {
                     this.WiFiModStatus.Text = "Communication Problem";
                     this.WiFiModStatus.ForeColor = Color.Red;
-                    this.WiFiModStatus.Font = new Font(this.WiFiModStatus.Font, FontStyle.Bold);
+                    this.WiFiModStatus.Font = this.WiFiModStatus.Font.Style == FontStyle.Bold ? this.WiFiModStatus.Font : new Font(this.WiFiModStatus.Font, FontStyle.Bold);
                 }
                 else
                 {
                     this.WiFiModStatus.Text = "Connected and Functioning Properly";
                     this.WiFiModStatus.ForeColor = SystemColors.ControlText;
-                    this.WiFiModStatus.Font = new Font(this.WiFiModStatus.Font, FontStyle.Regular);
+                    this.WiFiModStatus.Font = this.WiFiModStatus.Font.Style == FontStyle.Regular ? this.WiFiModStatus.Font : new Font(this.WiFiModStatus.Font, FontStyle.Regular);
                 }
 
                 this.CurrentIPAddressLBL.Text = SharedResources.Gemini.HubController.HubConfiguration.WiFiEthernetAddress;
@@ -390,14 +391,15 @@ namespace ASCOM.DalroTix.UI
 
         private void RestoreButton_Click(object sender, EventArgs e)
         {
-            // A failed reset is swallowed after a best-effort disconnect. The finally block shows
-            // the reset message even when the reset threw, and the disconnect below then runs a
+            // A failed reset is shown with its message after a best-effort disconnect; the reset
+            // message is shown only when the reset went through. The disconnect below then runs a
             // second time.
             try
             {
                 SharedResources.Gemini.HubController.ResetWiFiControllerToDefaults();
+                _ = MessageBox.Show("WiFi network information reset. If you wish to connect to the default WiFi network, wait approximately 30 seconds for the focuser hub to reconfigure itself, then use the setup dialog to reconnect to the hub.", "Network Reset In Progress");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 try
                 {
@@ -406,10 +408,8 @@ namespace ASCOM.DalroTix.UI
                 catch (Exception)
                 {
                 }
-            }
-            finally
-            {
-                _ = MessageBox.Show("WiFi network information reset. If you wish to connect to the default WiFi network, wait approximately 30 seconds for the focuser hub to reconfigure itself, then use the setup dialog to reconnect to the hub.", "Network Reset In Progress");
+
+                _ = MessageBox.Show("Failure resetting the WiFi network information. The exception follows:" + Environment.NewLine + ex.Message);
             }
 
             try
@@ -484,19 +484,22 @@ namespace ASCOM.DalroTix.UI
                         // on the item order set in InitializeComponent: 0 is Open, 1 is WPA With
                         // Passphrase, 3 is WEP-40. Any other code keeps the previous selection.
                         // Setting SelectedIndex in code does not raise SelectionChangeCommitted,
-                        // so IndexBox keeps whatever enabled state the last user choice gave it.
+                        // so each case enables IndexBox itself, for WEP-40 only.
                         switch (form.SelectedNetwork.IndexedNetworkSecurityMode)
                         {
                             case 0:
                                 this.TypeBox.SelectedIndex = 0;
+                                this.IndexBox.Enabled = false;
                                 break;
                             case 1:
                                 this.TypeBox.SelectedIndex = 3;
+                                this.IndexBox.Enabled = true;
                                 break;
                             case 5:
                             case 9:
                             case 13:
                                 this.TypeBox.SelectedIndex = 1;
+                                this.IndexBox.Enabled = false;
                                 break;
                         }
 
@@ -528,10 +531,10 @@ namespace ASCOM.DalroTix.UI
 
         /// <summary>
         /// True only when the module reports both the fixed address and the network name written
-        /// here. IPAddress.Parse throws on null or on text that is not an IP address, so every
-        /// caller can throw while the hub reports no valid address.
+        /// here. An empty address, or text that is not an IP address, as a hub without a working
+        /// WiFi module reports, gives false.
         /// </summary>
-        private bool InJalrobexConfigMode => IPAddress.Parse(SharedResources.Gemini.HubController.HubConfiguration.WiFiEthernetAddress).Equals(IPAddress.Parse("192.168.199.3")) && SharedResources.Gemini.HubController.HubConfiguration.WiFiServiceSetIdentifier == "JalrobexConfig";
+        private bool InJalrobexConfigMode => IPAddress.TryParse(SharedResources.Gemini.HubController.HubConfiguration.WiFiEthernetAddress, out IPAddress address) && address.Equals(IPAddress.Parse("192.168.199.3")) && SharedResources.Gemini.HubController.HubConfiguration.WiFiServiceSetIdentifier == "JalrobexConfig";
 
         private void ButtonIPConfig_Click(object sender, EventArgs e)
         {
